@@ -1,0 +1,1 @@
+public enum AudioMixerGroups { Master, Music, Effects, UI };

@@ -1,0 +1,1 @@
+public enum AvailableLanguages {ES, CA, EN}

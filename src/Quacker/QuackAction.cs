@@ -1,0 +1,9 @@
+namespace Quacker
+{
+    public enum QuackAction
+    {
+        LIKE,
+        DISLIKE,
+        REPORT
+    }
+}

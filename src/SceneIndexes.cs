@@ -1,0 +1,25 @@
+public enum SceneIndexes
+{
+    LAUNCHER,
+    MAIN_MENU,
+    CHAPTERS,
+    A1D1_PROFE,
+    A1D2_MENTOR,
+    A1D3_ABUELA,
+    A1D4_BAR,
+    ESCENA_1,
+    ESCENA_2,
+    ESCENA_5,
+    ESCENA_8,
+    ESCENA_12,
+    ESCENA_13,
+    ESCENA_15,
+    BIKE_DEFAULT,
+    BIKE_MASK,
+    QUACKER1,
+    QUACKER1_PREQUACKER,
+    PRESENTATION_PROTO,
+    FORM,
+    A1D5_WHATSAPP,
+    COMING_SOON
+};
