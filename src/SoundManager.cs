@@ -1,10 +1,5 @@
 using UnityEngine;
 
-public enum AudioType
-{
-    Music, SFX
-}
-
 [System.Serializable]
 public class Sound
 {

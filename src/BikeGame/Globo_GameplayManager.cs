@@ -25,7 +25,8 @@ namespace BikeGame
         {
             ReadyToStart,
             Started,
-            Finished
+            Finished,
+            None
         }
 
         #region Events

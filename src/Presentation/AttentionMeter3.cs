@@ -156,7 +156,7 @@ namespace Presentation
             AudioManager.Instance.StopSound("fxrodamotor", 0);
 
             // The result is the band index 0..3, from the goal value rather than the animated one.
-            results.SetNextResult((int)CalculateCurrentEngagedLevel(goalEngagedValue));
+            results.SetNextResult(CalculateCurrentEngagedLevel(goalEngagedValue));
 
             yield return new WaitForSeconds(1f);
 
