@@ -47,7 +47,7 @@ public static class LauncherScene
         {
             sounds.Add(new Sound {
                 name = name,
-                clip = AudioClip.Create(name, 44100, 1, 44100, false),
+                clip = AudioClip.Create(name, 44100 * (name.StartsWith("m") ? 120 : 1), 1, 44100, false),
                 type = name.StartsWith("m") ? AudioType.Music : AudioType.Effects,
             });
         }
