@@ -69,9 +69,9 @@ namespace BikeGame
                     if(timer <= 0f)
                     {
                         gameState = GameState.Finished;
-                        if(OnFinish != null) OnFinish(false);
                         //Analytics
                         SetBikeMinigameData(true);
+                        if(OnFinish != null) OnFinish(false);
                     }
                     break;
                 case GameState.Finished:
@@ -102,6 +102,7 @@ namespace BikeGame
 
         public void ThrowGameStateStartedEvent()
         {
+            gameState = GameState.Started;
             if (OnGameStateStarted != null) OnGameStateStarted();
         }
 
