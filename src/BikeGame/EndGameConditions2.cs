@@ -35,8 +35,8 @@ namespace BikeGame
                     }
                     else
                     {
-                        endGamePanel.OpenWinPanel(LangResolver.Instance.RetrieveTextValue("mj_bici_mascarilla_ganar_1estrella"), 2);
-                        AnalyticsBike.Instance.finalScore = 2;
+                        endGamePanel.OpenWinPanel(LangResolver.Instance.RetrieveTextValue("mj_bici_mascarilla_ganar_1estrella"), 1);
+                        AnalyticsBike.Instance.finalScore = 1;
 
                     }
 
