@@ -21,6 +21,7 @@ namespace Dialog
 
         void OnDestroy()
         {
+            DialogSceneManager.TriggerCustomTransitionEvent -= TransitionToNextScene;
         }
     }
 }
