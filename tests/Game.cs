@@ -12,7 +12,7 @@ using Xunit;
 
 public static class Game
 {
-    /// <summary>A first run: the launcher scene plays until it has faded into its next scene.</summary>
+    /// <summary>A first run: the launcher scene plays until its next scene is loaded and has started (its fade-in goes on).</summary>
     public static void Launch(Dictionary<SceneIndexes, Action> builders = null, SceneIndexes sceneToLoad = SceneIndexes.FORM, Action beforeStart = null)
     {
         Host.Reset();
@@ -21,7 +21,8 @@ public static class Game
         beforeStart?.Invoke();
         LauncherScene.RegisterScenes(builders, sceneToLoad);
         Host.LoadScene((int)SceneIndexes.LAUNCHER);
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().buildIndex != 0 && !FadeScreen.Instance.fading, 10f));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().buildIndex != 0, 10f));
+        Host.Step();    // the new scene's Start
     }
 
     /// <summary>Launches straight into one scene built by the test.</summary>

@@ -14,6 +14,7 @@ public static class LauncherScene
         "fx1star", "fxblanc", "fxbombeta1", "fxbombeta2", "fxbombeta3", "fxcorrecte", "fxerror", "fxfake", "fxfinal",
         "fxfoto", "fxmotor", "fxpass", "fxpop", "fxquack", "fxresposta", "fxrodacap", "fxrodamotor", "fxtap",
         "fxtaronja", "fxtimbre", "fxtos", "fxtoxdown", "fxtoxup", "fxverd", "fxvermell", "mpresentacio1", "mpresentacio2",
+        "mcomic",    // the comic scenes' music
     };
 
     /// <summary>Registers every scene in build order; the launcher scene gets its builder, the others the given ones.</summary>
