@@ -227,9 +227,12 @@ namespace UnityEngine
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
+    public enum SpriteDrawMode { Simple, Sliced, Tiled }
+
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
+        public SpriteDrawMode drawMode;
         public Color color = Color.white;
         public bool flipX, flipY;
         public Vector2 size = Vector2.one;
@@ -238,7 +241,7 @@ namespace UnityEngine
             get
             {
                 Vector3 s = transform.lossyScale;
-                Vector3 sz = sprite == null ? Vector3.zero : sprite.bounds.size;
+                Vector3 sz = drawMode != SpriteDrawMode.Simple ? (Vector3)size : sprite == null ? Vector3.zero : sprite.bounds.size;
                 return new Bounds(transform.position, Vector3.Scale(sz, new Vector3(Math.Abs(s.x), Math.Abs(s.y), 1)));
             }
         }
