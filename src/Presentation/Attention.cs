@@ -113,12 +113,12 @@ namespace Presentation
 
         public void UndoAttentionValue()
         {
-
+            value = valueAtEndOfLastSlide;
         }
 
         public void SaveLastSlideAttentionValue()
         {
-
+            valueAtEndOfLastSlide = value;
         }
     }
 }
