@@ -47,6 +47,25 @@ public class AudioTests
     }
 
     [Fact]
+    public void GearsAndStampPlayTheirSoundsAndTheGearsStopWhenTheSceneRestarts()
+    {
+        GearsSoundPlayer gears = null;
+        FakeStampSoundEffect stamp = null;
+        Game.Play(SceneIndexes.QUACKER1, () =>
+        {
+            gears = new GameObject("Gears").AddComponent<GearsSoundPlayer>();
+            stamp = new GameObject("Stamp").AddComponent<FakeStampSoundEffect>();
+        });
+        gears.PlayGearsSound();
+        stamp.TriggerStampSound();
+        Assert.Single(AudioManager.Instance.GetSound("fxrodacap").source.OneShots);
+        Assert.Single(AudioManager.Instance.GetSound("fxfake").source.OneShots);
+        AudioSource gearsSource = AudioManager.Instance.PlaySound("fxrodacap");
+        AppManager.Instance.OnRestartScene();
+        Assert.False(gearsSource.isPlaying);
+    }
+
+    [Fact]
     public void PresentationMusicCrossfadesBetweenThinkingAndTalking()
     {
         Presentation.BackgroundMusicManager manager = null;

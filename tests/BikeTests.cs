@@ -57,6 +57,12 @@ public class BikeTests
         Assert.Equal("40", bike1["bike1TimeTotal"]);
         Assert.Equal(0, bike1["bike1Tuto"]);
         Assert.True(float.Parse((string)bike1["bike1Distan"]) >= 2f);
+
+        bool backToMenu = false;
+        AppManager.Instance.OnBackToMenu += () => backToMenu = true;
+        scene.panel.transform.parent.GetComponent<EndGamePanel>().BackToMenu();
+        Assert.True(backToMenu);
+        Game.RunUntilScene((int)SceneIndexes.MAIN_MENU);
     }
 
     [Fact]
@@ -127,6 +133,15 @@ public class BikeTests
         Assert.DoesNotContain(scene.stars, s => s.activeSelf);
         Assert.Equal("00:00", scene.timerText.text);
         Assert.Equal(true, Assert.Single(Game.Events("bike1")).parameters["bike1GO"]);
+
+        bool restarted = false;
+        AppManager.Instance.OnRestartScene += () => restarted = true;
+        scene.panel.transform.parent.GetComponent<EndGamePanel>().RestartScene();
+        Assert.True(restarted);
+        Host.Run(1f);
+        Assert.Equal((int)SceneIndexes.BIKE_DEFAULT, Game.ActiveScene);
+        Assert.Equal(40f, scene.manager.timer, 1);    // the scene is built anew: a new race
+        Assert.False(scene.panel.activeSelf);
     }
 
     [Fact]
