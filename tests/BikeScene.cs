@@ -35,14 +35,7 @@ public class BikeScene
         Host.Set(manager, "startingTime", 40f);
 
         var canvas = new GameObject("Canvas");
-        panel = Game.Child(canvas.transform, "EndPanel");
-        endText = Game.Child(panel.transform, "Text", typeof(TextMeshProUGUI)).GetComponent<TMP_Text>();
-        for (int i = 0; i < 3; i++) stars.Add(Game.Child(panel.transform, "Star" + i, typeof(Image)));
-        panel.SetActive(false);
-        var endGamePanel = canvas.AddComponent<EndGamePanel>();
-        Host.Set(endGamePanel, "panel", panel);
-        Host.Set(endGamePanel, "endText", endText);
-        Host.Set(endGamePanel, "stars", stars);
+        var endGamePanel = Game.EndPanel(canvas.transform, stars, out panel, out endText);
         Host.Set(manager, "endGamePanel", endGamePanel);
         if (withMask) Host.Set(game.AddComponent<EndGameConditions2>(), "endGamePanel", endGamePanel);
         else Host.Set(game.AddComponent<EndGameConditions1>(), "endGamePanel", endGamePanel);

@@ -48,4 +48,18 @@ public static class Game
     {
         return LauncherScene.Child(parent, name, components);
     }
+
+    /// <summary>A minigame's end panel, hidden, with its text and three stars.</summary>
+    public static EndGamePanel EndPanel(Transform parent, List<GameObject> stars, out GameObject panel, out TMPro.TMP_Text text)
+    {
+        panel = Child(parent, "EndPanel");
+        text = Child(panel.transform, "Text", typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TMP_Text>();
+        for (int i = 0; i < 3; i++) stars.Add(Child(panel.transform, "Star" + i));
+        panel.SetActive(false);
+        var end = parent.gameObject.AddComponent<EndGamePanel>();
+        Host.Set(end, "panel", panel);
+        Host.Set(end, "endText", text);
+        Host.Set(end, "stars", stars);
+        return end;
+    }
 }

@@ -232,14 +232,7 @@ public class PresentationScene
         talkMinigame.SetActive(false);
 
         // End panel and tutorial
-        endPanel = Child(root.transform, "EndPanel");
-        endText = Child(endPanel.transform, "Text", typeof(TextMeshProUGUI)).GetComponent<TMP_Text>();
-        for (int i = 0; i < 3; i++) stars.Add(Child(endPanel.transform, "Star" + i));
-        endPanel.SetActive(false);
-        var end = root.AddComponent<EndGamePanel>();
-        Host.Set(end, "panel", endPanel);
-        Host.Set(end, "endText", endText);
-        Host.Set(end, "stars", stars);
+        var end = Game.EndPanel(root.transform, stars, out endPanel, out endText);
         var conditions = controller.AddComponent<EndGameConditions1>();
         Host.Set(conditions, "resultsManager", results);
         Host.Set(conditions, "endGamePanel", end);

@@ -147,14 +147,7 @@ public class QuackerScene
         Host.Set(update, "eulaButton", eula);
         updateContinue.onClick.AddPersistentListener(update, "CloseUpdatePopUp");
 
-        panel = Game.Child(hud.transform, "EndPanel");
-        endText = Game.Child(panel.transform, "Text", typeof(TextMeshProUGUI)).GetComponent<TMP_Text>();
-        for (int i = 0; i < 3; i++) stars.Add(Game.Child(panel.transform, "Star" + i));
-        panel.SetActive(false);
-        var end = hud.AddComponent<EndGamePanel>();
-        Host.Set(end, "panel", panel);
-        Host.Set(end, "endText", endText);
-        Host.Set(end, "stars", stars);
+        var end = Game.EndPanel(hud.transform, stars, out panel, out endText);
 
         Host.Set(manager, "posts", posts);
         Host.Set(manager, "postPrefab", PostPrefab());
