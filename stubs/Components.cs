@@ -42,13 +42,7 @@ namespace UnityEngine
             pending.Clear();
             foreach (var e in events) if (e.trigger == name && e.who(this)) pending.Add((e.function, e.time));
         }
-        public void ResetTrigger(string name) { }
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0f; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public float speed = 1f;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -57,7 +51,7 @@ namespace UnityEngine
 
         internal override void HostUpdate(float deltaTime)
         {
-            elapsed += deltaTime * speed;
+            elapsed += deltaTime;
             foreach (var p in pending.Where(p => p.time <= elapsed).ToList())
             {
                 pending.Remove(p);
@@ -68,10 +62,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public Rect rect = new Rect(0, 0, 1, 1);
-        public Color backgroundColor;
 
         public static Camera main
         {
@@ -109,7 +101,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
         public abstract Bounds bounds { get; }
         internal Vector3 WorldCenter { get { return transform.TransformPoint(offset); } }
     }
@@ -132,12 +123,6 @@ namespace UnityEngine
         public float radius = 0.5f;
         internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
         public override Bounds bounds { get { float r = WorldRadius; return new Bounds(WorldCenter, new Vector3(2 * r, 2 * r, 0)); } }
-    }
-
-    public class Rigidbody2D : Component
-    {
-        public Vector2 velocity;
-        public float gravityScale = 1f;
     }
 
     public static class Physics2D
@@ -211,19 +196,10 @@ namespace UnityEngine
         }
     }
 
-    public class Material : Object
-    {
-        public Color color = Color.white;
-        public Texture mainTexture;
-        public Material() { }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; }
-    }
+    public class Material : Object { }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
-        public Material material = new Material();
-        public int sortingOrder;
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
@@ -234,7 +210,6 @@ namespace UnityEngine
         public Sprite sprite;
         public SpriteDrawMode drawMode;
         public Color color = Color.white;
-        public bool flipX, flipY;
         public Vector2 size = Vector2.one;
         public override Bounds bounds
         {
@@ -263,8 +238,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool playOnAwake;
-        public UnityEngine.Audio.AudioMixerGroup outputAudioMixerGroup;
         /// <summary>Host: the clips started by PlayOneShot, in order.</summary>
         public readonly List<AudioClip> OneShots = new List<AudioClip>();
         /// <summary>Host: how many times Play was called.</summary>
@@ -273,10 +246,8 @@ namespace UnityEngine
         bool playing;
 
         public bool isPlaying { get { return playing; } }
-        public float time { get { return playedTime; } set { playedTime = value; } }
         public void Play() { playing = true; playedTime = 0f; PlayCount++; }
         public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
         public void PlayOneShot(AudioClip c, float volumeScale = 1f) { OneShots.Add(c); }
 
         internal override void HostUpdate(float deltaTime)
@@ -287,9 +258,4 @@ namespace UnityEngine
             else if (clip != null && loop && clip.length > 0) playedTime %= clip.length;
         }
     }
-}
-
-namespace UnityEngine.Audio
-{
-    public class AudioMixerGroup : Object { }
 }

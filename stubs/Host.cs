@@ -39,7 +39,6 @@ namespace StandIn
         {
             scenes.Add(new SceneDefinition { name = name, builder = builder });
         }
-        public static int SceneCount { get { return scenes.Count; } }
         public static string SceneName(int index) { return index >= 0 && index < scenes.Count ? scenes[index].name : ""; }
         internal static int SceneIndexOf(string name) { return scenes.FindIndex(s => s.name == name); }
 
@@ -90,9 +89,7 @@ namespace StandIn
         public static void Step(float deltaTime = 1f / 60f)
         {
             Time.deltaTime = deltaTime;
-            Time.unscaledDeltaTime = deltaTime;
             Time.time += deltaTime;
-            Time.frameCount++;
             Input.BeginFrame();
 
             CallStarts();
@@ -119,7 +116,6 @@ namespace StandIn
                 destroyQueue.Remove(d);
                 DestroyNow(d.obj);
             }
-            Input.EndFrame();
         }
 
         /// <summary>Runs frames for the given seconds.</summary>
@@ -152,7 +148,7 @@ namespace StandIn
             pendingSceneLoad = -1;
             ActiveSceneIndex = -1;
             QuitRequested = false;
-            Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0; Time.timeScale = 1;
+            Time.time = 0; Time.deltaTime = 0;
             PlayerPrefs.DeleteAll();
             Input.Reset();
             Screen.Reset();

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -29,12 +28,6 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -104,9 +97,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; internal set; }
     }
 
     public enum KeyCode
@@ -138,7 +128,6 @@ namespace UnityEngine
             down.UnionWith(pressed); up.UnionWith(released);
             pressed.Clear(); released.Clear();
         }
-        internal static void EndFrame() { }
         internal static void Reset() { held.Clear(); pressed.Clear(); released.Clear(); down.Clear(); up.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
@@ -148,7 +137,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
         public static bool anyKeyDown { get { return down.Count > 0; } }
-        public static bool anyKey { get { return held.Count > 0; } }
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
         public static float GetAxisRaw(string axisName) { return Mathf.Sign(GetAxis(axisName)) * (GetAxis(axisName) == 0 ? 0 : 1); }
     }
@@ -194,12 +182,7 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static void SetFloat(string key, float value) { values[key] = value; }
         public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static void SetString(string key, string value) { values[key] = value; }
-        public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
     public static class Debug
@@ -305,7 +288,5 @@ namespace UnityEngine.SceneManagement
             Host.AddOperation(op);
             return op;
         }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(Host.SceneIndexOf(sceneName)); }
-        public static int sceneCountInBuildSettings { get { return Host.SceneCount; } }
     }
 }

@@ -20,7 +20,6 @@ namespace Spine
         public bool Loop { get; set; }
         public float TimeScale { get; set; } = 1f;
         public float TrackTime { get; set; }
-        public int TrackIndex { get; internal set; }
         public bool IsComplete { get { return TrackTime >= Animation.Duration; } }
         public event AnimationState.TrackEntryDelegate Complete;
         internal void RaiseComplete() { Complete?.Invoke(this); }
@@ -38,14 +37,13 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry { Animation = new Animation(animationName, durationOf(animationName)), Loop = loop, TrackIndex = trackIndex };
+            var entry = new TrackEntry { Animation = new Animation(animationName, durationOf(animationName)), Loop = loop };
             tracks[trackIndex] = entry;
             return entry;
         }
         public TrackEntry SetAnimation(int trackIndex, Animation animation, bool loop) { return SetAnimation(trackIndex, animation.Name, loop); }
         public TrackEntry GetCurrent(int trackIndex) { return tracks.TryGetValue(trackIndex, out TrackEntry e) ? e : null; }
         public void ClearTrack(int trackIndex) { tracks.Remove(trackIndex); }
-        public void ClearTracks() { tracks.Clear(); }
 
         public void Update(float delta)
         {
@@ -69,7 +67,6 @@ namespace Spine
         public string SkinName { get; private set; } = "default";
         public void SetSkin(string skinName) { SkinName = skinName; }
         public void SetSlotsToSetupPose() { }
-        public void SetToSetupPose() { }
     }
 }
 
@@ -92,13 +89,9 @@ namespace Spine.Unity
         {
             get { return state ??= new Spine.AnimationState(n => Durations.TryGetValue(n, out float d) ? d : 1f); }
         }
-        public float timeScale = 1f;
-        internal override void HostUpdate(float deltaTime) { AnimationState.Update(deltaTime * timeScale); }
+        internal override void HostUpdate(float deltaTime) { AnimationState.Update(deltaTime); }
     }
 
     public class SkeletonAnimation : SkeletonRenderer { }
-    public class SkeletonGraphic : SkeletonRenderer
-    {
-        public Color color = Color.white;
-    }
+    public class SkeletonGraphic : SkeletonRenderer { }
 }

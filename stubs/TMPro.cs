@@ -13,7 +13,6 @@ namespace TMPro
     public class TMP_TextInfo
     {
         public int lineCount;
-        public int characterCount;
     }
 
     public class TMP_Text : MaskableGraphic
@@ -30,13 +29,10 @@ namespace TMPro
         public float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
         public int lineCount { get { return text.Length == 0 ? 0 : text.Split('\n').Length; } }
         public float renderedHeight { get { return lineCount * lineHeight; } }
-        public float preferredHeight { get { return renderedHeight; } }
         public void ForceMeshUpdate()
         {
             textInfo.lineCount = lineCount;
-            textInfo.characterCount = text.Length;
         }
-        public void SetText(string value) { text = value; }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
@@ -45,7 +41,6 @@ namespace TMPro
     public class TMP_SpriteCharacter
     {
         public string name = "";
-        public uint unicode;
     }
 
     public class TMP_SpriteAsset : ScriptableObject
@@ -58,7 +53,6 @@ namespace TMPro
         public class OptionData
         {
             public string text;
-            public Sprite image;
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
@@ -66,7 +60,6 @@ namespace TMPro
 
         public List<OptionData> options = new List<OptionData>();
         public DropdownEvent onValueChanged = new DropdownEvent();
-        public RectTransform template;
         int valueField;
 
         public int value
@@ -77,7 +70,6 @@ namespace TMPro
         public void SetValueWithoutNotify(int input) { valueField = input; }
         public void ClearOptions() { options.Clear(); }
         public void AddOptions(List<string> texts) { options.AddRange(texts.Select(t => new OptionData(t))); }
-        public void RefreshShownValue() { }
     }
 
     public class TMP_InputField : Selectable
@@ -86,7 +78,6 @@ namespace TMPro
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
         string textValue = "";
-        public TMP_Text textComponent;
         public float pointSize = 36f;
         public int selectionStringAnchorPosition;
         public int selectionStringFocusPosition;
@@ -105,12 +96,8 @@ namespace TMPro
                 string v = value ?? "";
                 if (v == textValue) return;
                 textValue = v;
-                if (textComponent != null) textComponent.text = v;
                 onValueChanged.Invoke(v);
             }
         }
-        public void ActivateInputField() { isFocused = true; }
-        public void DeactivateInputField() { isFocused = false; }
-        public void ForceLabelUpdate() { }
     }
 }

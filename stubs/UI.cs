@@ -79,14 +79,12 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public int sortingOrder;
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 
@@ -98,8 +96,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public Material material;
-        public bool raycastTarget = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
@@ -107,11 +103,8 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Type type;
         public float fillAmount = 1f;
-        public bool preserveAspect;
         public Texture mainTexture { get { return sprite == null ? null : sprite.texture; } }
         public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = sprite.rect.size; }
     }
@@ -156,8 +149,6 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public float verticalNormalizedPosition = 1f;
-        public float horizontalNormalizedPosition;
-        public RectTransform content;
     }
 
     public class InputField : Selectable
@@ -170,21 +161,15 @@ namespace UnityEngine.UI
     {
         public float spacing;
     }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
         public Vector2 cellSize = new Vector2(100, 100);
-        public Vector2 spacing;
-        public Constraint constraint;
         public int constraintCount = 2;
     }
-    public class ContentSizeFitter : UIBehaviour { }
 
     public static class LayoutRebuilder
     {
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
 }
