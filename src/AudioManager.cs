@@ -39,6 +39,13 @@ public class AudioManager : MonoBehaviour
         return sounds.Find(sound => sound.name == name);
     }
 
+    // Como GetSound, avisando si el nombre no existe
+    private Sound FindSound(string name) {
+        Sound sound = GetSound(name);
+        if (sound == null) Debug.LogWarning("Sound [" + name + "] not found.");
+        return sound;
+    }
+
     // Volumen segun el tipo de sonido y las opciones guardadas
     private float GetTargetVolume(Sound sound) {
         if (sound.type == AudioType.Music) {
@@ -48,32 +55,23 @@ public class AudioManager : MonoBehaviour
     }
 
     public AudioSource PlaySound(string name, float fadeDuration = 0f) {
-        Sound sound = GetSound(name);
-        if (sound == null) {
-            Debug.LogWarning("Sound [" + name + "] not found.");
-            return null;
-        }
+        Sound sound = FindSound(name);
+        if (sound == null) return null;
         sound.source.Play();
         StartFade(sound, 0f, GetTargetVolume(sound), fadeDuration, false);
         return sound.source;
     }
 
     public void PlaySoundAdditive(string name) {
-        Sound sound = GetSound(name);
-        if (sound == null) {
-            Debug.LogWarning("Sound [" + name + "] not found.");
-            return;
-        }
+        Sound sound = FindSound(name);
+        if (sound == null) return;
         sound.source.volume = GetTargetVolume(sound);
         sound.source.PlayOneShot(sound.clip);
     }
 
     public void StopSound(string name, float fadeDuration = 0f) {
-        Sound sound = GetSound(name);
-        if (sound == null) {
-            Debug.LogWarning("Sound [" + name + "] not found.");
-            return;
-        }
+        Sound sound = FindSound(name);
+        if (sound == null) return;
         StartFade(sound, sound.source.volume, 0f, fadeDuration, true);
     }
 
