@@ -21,7 +21,6 @@ namespace UnityEngine
         public float ClipLength = 1f;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         float elapsed;
-        string lastTrigger;
         readonly List<(string function, float time)> pending = new List<(string, float)>();
 
         static readonly List<(Func<Animator, bool> who, string trigger, string function, float time)> events = new List<(Func<Animator, bool>, string, string, float)>();
@@ -32,12 +31,11 @@ namespace UnityEngine
             events.Add((who, trigger, function, time));
         }
         internal static void ClearEvents() { events.Clear(); }
-        public string LastTrigger { get { return lastTrigger; } }
+        public string LastTrigger { get { return Triggers.Count == 0 ? null : Triggers[Triggers.Count - 1]; } }
 
         public void SetTrigger(string name)
         {
             Triggers.Add(name);
-            lastTrigger = name;
             elapsed = 0f;
             pending.Clear();
             foreach (var e in events) if (e.trigger == name && e.who(this)) pending.Add((e.function, e.time));
