@@ -63,7 +63,7 @@ public class ScreenModeSelector : MonoBehaviour
             case 0: // fullscreen
                 if (Screen.resolutions.Length > 0)
                 {
-                    Screen.SetResolution(Screen.resolutions[0].width, Screen.resolutions[0].height, true);
+                    Screen.SetResolution(Screen.resolutions[Screen.resolutions.Length - 1].width, Screen.resolutions[Screen.resolutions.Length - 1].height, true);
                 }
                 else
                 {
@@ -74,7 +74,7 @@ public class ScreenModeSelector : MonoBehaviour
             case 1: // windowed
                 if (Screen.resolutions.Length > 0)
                 {
-                    Screen.SetResolution(Screen.resolutions[0].width, Screen.resolutions[0].height, false);
+                    Screen.SetResolution(Screen.resolutions[Screen.resolutions.Length - 1].width, Screen.resolutions[Screen.resolutions.Length - 1].height, false);
                 }
                 else
                 {

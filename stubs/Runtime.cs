@@ -152,8 +152,9 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;
+        /// <summary>The monitor's resolutions, lowest first as the engine lists them.</summary>
         public static Resolution[] resolutions { get; set; } = DefaultResolutions();
-        static Resolution[] DefaultResolutions() { return new[] { new Resolution { width = 1920, height = 1080 }, new Resolution { width = 1280, height = 720 } }; }
+        static Resolution[] DefaultResolutions() { return new[] { new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080 } }; }
 
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         internal static void Reset() { width = 1920; height = 1080; fullScreen = true; resolutions = DefaultResolutions(); }

@@ -34,19 +34,21 @@ public class OptionsTests
     [Fact]
     public void ScreenModeIsAppliedAndKept()
     {
-        Game.Play(SceneIndexes.MAIN_MENU, BuildOptions);
+        Game.Play(SceneIndexes.MAIN_MENU, BuildOptions, () => Screen.resolutions = new[] {
+            new Resolution { width = 1600, height = 900 }, new Resolution { width = 2560, height = 1440 } });    // lowest first
         Host.Step();
         Assert.Equal("Fullscreen", screenModeText.text);
         screenMode.NextSelection();
         Assert.Equal("Windowed", screenModeText.text);
         screenMode.ApplyScreenSettings();
         Assert.False(Screen.fullScreen);
-        Assert.Equal(Screen.resolutions[0].width, Screen.width);
+        Assert.Equal((2560, 1440), (Screen.width, Screen.height));
         Assert.Equal(1, SaveState.RetrievePreferredScreenmode());
 
         screenMode.NextSelection();
         screenMode.ApplyScreenSettings();
         Assert.True(Screen.fullScreen);
+        Assert.Equal((2560, 1440), (Screen.width, Screen.height));
         Assert.Equal(0, SaveState.RetrievePreferredScreenmode());
     }
 
