@@ -17,7 +17,7 @@ public class LoadingScreenTipManager : MonoBehaviour
 
     private void Start() 
     {
-        GenerateAndRandomizeTipIndexes();
+        if (!tipIndexesCreated) GenerateAndRandomizeTipIndexes();
         NextTip();
     }
 

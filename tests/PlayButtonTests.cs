@@ -66,6 +66,7 @@ public class PlayButtonTests
         TMP_Text status = loading.Find("LoadingText/Text").GetComponent<TMP_Text>();
         Assert.True(loading.gameObject.activeSelf);
         Assert.Equal("Cargando...", status.text);
+        Host.Step();    // the loading screen's Start
         string firstTip = tip.text;
         Assert.NotEqual("", firstTip);
 
@@ -74,7 +75,8 @@ public class PlayButtonTests
         Assert.True(Host.RunUntil(() => tip.alpha == 0f, 2f));    // the next tip fades in
         Host.Run(1.5f);
         Assert.Equal(1f, tip.alpha);
-        Assert.Contains(tip.text, new[] { firstTip, "Wear your mask in crowded places.", "Ponte la mascarilla en lugares concurridos.", "Lee la noticia entera antes de compartirla." });
+        Assert.Contains(tip.text, new[] { "Ponte la mascarilla en lugares concurridos.", "Lee la noticia entera antes de compartirla." });
+        Assert.NotEqual(firstTip, tip.text);    // a round shows each tip once
         Assert.Equal(1f, bar.fillAmount);
         Assert.Equal("Pulsa una tecla para continuar", status.text);
         Assert.Equal((int)SceneIndexes.MAIN_MENU, Game.ActiveScene);
@@ -82,5 +84,17 @@ public class PlayButtonTests
         Input.Press(KeyCode.Return);
         Game.RunUntilScene((int)SceneIndexes.ESCENA_5);
         Assert.False(loading.gameObject.activeSelf);
+
+        for (int run = 0; run < 11; run++)    // the tips' order is random: every run shows both in turn
+        {
+            Game.Play(SceneIndexes.MAIN_MENU, () => play = BuildPlayButton(), () => SaveState.UnlockChapter(5));
+            play.LoadScene();
+            tip = SceneLoader.Instance.transform.Find("LoadingScreen/Tip").GetComponent<TMP_Text>();
+            Host.Step();
+            firstTip = tip.text;
+            Assert.True(Host.RunUntil(() => tip.alpha == 0f, 4f));
+            Host.Run(1.5f);
+            Assert.NotEqual(firstTip, tip.text);
+        }
     }
 }
