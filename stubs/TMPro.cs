@@ -81,7 +81,12 @@ namespace TMPro
         public float pointSize = 36f;
         public int selectionStringAnchorPosition;
         public int selectionStringFocusPosition;
-        public int stringPosition;
+        /// <summary>The selection's focus end; setting it collapses the selection to a caret there.</summary>
+        public int stringPosition
+        {
+            get { return selectionStringFocusPosition; }
+            set { selectionStringAnchorPosition = selectionStringFocusPosition = value; }
+        }
         public int caretPosition;
         /// <summary>Host: whether the user is typing in this field.</summary>
         public bool isFocused;
