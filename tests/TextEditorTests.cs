@@ -85,17 +85,21 @@ public class TextEditorTests
         Assert.Equal("Hola\nmundo!", input.text);
 
         emojis.value = 2;
-        Select(5, 10);
+        Select(10, 5);    // right to left, then two emojis in a row
         editor.AddSpriteTag();
-        Assert.Equal("Hola\n<sprite=\"Emojis Quacker\" index=2>!", input.text);
+        editor.AddSpriteTag();
+        string emoji = "<sprite=\"Emojis Quacker\" index=2>", maskable = "<sprite=\"Emojis Quacker Maskable\" index=2>";
+        Assert.Equal("Hola\n" + emoji + emoji + "!", input.text);
 
         editor.SetMaskableEmojis(true);
         editor.CopyToClipboard();
-        Assert.Equal("Hola\\n<sprite=\"Emojis Quacker Maskable\" index=2>!", GUIUtility.systemCopyBuffer);
-        editor.SetMaskableEmojis(false);
-        output.text = output.text.Replace("Emojis Quacker", "Emojis Quacker Maskable");
+        Assert.Equal("Hola\\n" + maskable + maskable + "!", GUIUtility.systemCopyBuffer);
+        output.text = "Hola\\n" + maskable + emoji + "!";    // pasted back from a copy
         editor.CopyToClipboard();
-        Assert.Equal("Hola\\n<sprite=\"Emojis Quacker\" index=2>!", GUIUtility.systemCopyBuffer);
+        Assert.Equal("Hola\\n" + maskable + maskable + "!", GUIUtility.systemCopyBuffer);
+        editor.SetMaskableEmojis(false);
+        editor.CopyToClipboard();
+        Assert.Equal("Hola\\n" + emoji + emoji + "!", GUIUtility.systemCopyBuffer);
 
         GUIUtility.systemCopyBuffer = "<b>Pegado</b>";
         editor.PasteFromClipBoard();

@@ -44,7 +44,7 @@ namespace TextEditorTool
             editor.text = output.text;
 
             //Check if the sprite asset should be one that uses the prefix Maskable or not
-            if (exportAsMaskableEmojis) editor.text = editor.text.Replace("Emojis Quacker", "Emojis Quacker Maskable");
+            if (exportAsMaskableEmojis) editor.text = editor.text.Replace("Emojis Quacker Maskable", "Emojis Quacker").Replace("Emojis Quacker", "Emojis Quacker Maskable");
             else editor.text = editor.text.Replace("Emojis Quacker Maskable", "Emojis Quacker");
 
             editor.style.richText = false; //Make it so that the text getting copied doesn't have the rich text style.
@@ -333,7 +333,7 @@ namespace TextEditorTool
 
             int n_charactersRelpaced = lastCharPosition - firstCharPosition;
             input.text = input.text.Remove(firstCharPosition, n_charactersRelpaced);
-            input.stringPosition -= n_charactersRelpaced;
+            input.stringPosition = firstCharPosition;
             lastCharPosition = firstCharPosition;
 
             input.text = input.text.Insert(firstCharPosition, spriteTag);
