@@ -13,17 +13,18 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        internal readonly List<(Object target, string method)> persistent = new List<(Object, string)>();
-        /// <summary>Host: a listener set in the inspector: a method by name on a target, copied with Instantiate.</summary>
-        public void AddPersistentListener(Object target, string method) { persistent.Add((target, method)); }
+        internal readonly List<(Object target, string method, object argument)> persistent = new List<(Object, string, object)>();
+        /// <summary>Host: a listener set in the inspector: a method by name on a target, with the fixed
+        /// argument given there (else the event's own), copied with Instantiate.</summary>
+        public void AddPersistentListener(Object target, string method, object argument = null) { persistent.Add((target, method, argument)); }
         protected void InvokePersistent(object arg)
         {
-            foreach (var (target, method) in persistent.ToList()) if (target) Host.Call(target, method, arg);
+            foreach (var (target, method, argument) in persistent.ToList()) if (target) Host.Call(target, method, argument ?? arg);
         }
         internal UnityEventBase CopyFor(Func<Object, Object> remap)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType());
-            foreach (var (target, method) in persistent) copy.persistent.Add((remap(target), method));
+            foreach (var (target, method, argument) in persistent) copy.persistent.Add((remap(target), method, argument));
             return copy;
         }
     }

@@ -45,6 +45,7 @@ public class MainMenuTests
         tabObject.SetActive(false);
         tabs = tabObject.AddComponent<MenuTabSelector>();
         Host.Set(tabs, "tabs", tabButtons);
+        for (int i = 0; i < 2; i++) tabButtons[i].onClick.AddPersistentListener(tabs, "OnTabClicked", i);
         tabObject.SetActive(true);
         var contentAnim = Game.Child(content.transform, "TabContent", typeof(Animator));
         tabContent = contentAnim.GetComponent<Animator>();
@@ -86,7 +87,7 @@ public class MainMenuTests
         Assert.False(main.gameObject.activeSelf);
         Assert.False(options.gameObject.activeSelf);
 
-        tabs.OnTabClicked(1);
+        content.transform.Find("Tab1").GetComponent<Button>().Click();
         Assert.Equal("minigameTab", tabContent.LastTrigger);
         Assert.Equal("select", content.transform.Find("Tab1").GetComponent<Animator>().LastTrigger);
 

@@ -239,7 +239,8 @@ public class PresentationScene
 
         tutorialPanel = Child(root.transform, "TutorialPhase1");
         tutorialPanel.SetActive(false);
-        tutorial = Child(root.transform, "TutorialButton").AddComponent<MinigameTutorialButton>();
+        tutorial = Child(root.transform, "TutorialButton", typeof(Button)).AddComponent<MinigameTutorialButton>();
+        tutorial.GetComponent<Button>().onClick.AddPersistentListener(tutorial, "OpenTutorial", 1);    // the "?" button
         Host.Set(tutorial, "tutorialPanels", new List<GameObject> { tutorialPanel, Child(root.transform, "TutorialPhase2") });
 
         // The slide

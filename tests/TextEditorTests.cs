@@ -12,6 +12,7 @@ public class TextEditorTests
     TMP_InputField input, output;
     TMP_Dropdown emojis;
     RectTransform content;
+    Button bold;
 
     void BuildTool()
     {
@@ -43,6 +44,8 @@ public class TextEditorTests
         input.onValueChanged.AddPersistentListener(editor, "InputFieldOnValueChanged");
         output.onValueChanged.AddPersistentListener(editor, "OutputFieldOnValueChanged");
         emojis.onValueChanged.AddPersistentListener(editor, "SelectEmoji");
+        bold = Game.Child(canvas.transform, "Bold", typeof(Button)).GetComponent<Button>();
+        bold.onClick.AddPersistentListener(editor, "AddTag", "b");
     }
 
     void Select(int anchor, int focus)
@@ -68,7 +71,7 @@ public class TextEditorTests
         output.isFocused = false;
 
         Select(4, 0);    // right to left
-        editor.AddTag("b");
+        bold.Click();
         Assert.Equal("<b>Hola</b>\nmundo!", input.text);
         Assert.Equal("<b>Hola</b>\\nmundo!", output.text);
         editor.RemoveTag("b");
