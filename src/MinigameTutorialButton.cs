@@ -11,9 +11,9 @@ public class MinigameTutorialButton : MonoBehaviour
     public static UnityEvent minigameTutorialOpened = new UnityEvent();
 
     public void OpenTutorial(int phase) {
+        if (openPanel == null) AppManager.Instance.PauseAppState();
         openPanel = tutorialPanels[phase - 1];
         openPanel.SetActive(true);
-        AppManager.Instance.PauseAppState();
         minigameTutorialOpened.Invoke();
     }
 

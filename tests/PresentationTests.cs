@@ -154,11 +154,13 @@ public class PresentationTests
         Assert.False(panel.activeSelf);
         Assert.Equal(AppManager.AppState.Gameplay, AppManager.Instance.state);
 
-        scene.tutorial.OpenTutorial(1);    // the tutorial button
+        scene.tutorial.GetComponent<Button>().Click();
         Assert.True(panel.activeSelf);
         Assert.Equal(AppManager.AppState.Pause, AppManager.Instance.state);
+        scene.tutorial.GetComponent<Button>().Click();    // a second open while it is open
         scene.tutorial.CloseTutorial();
-        Assert.Equal(1, AnalyticsPresentation.Instance.timesOpenedTutorial);
+        Assert.Equal(AppManager.AppState.Gameplay, AppManager.Instance.state);
+        Assert.Equal(2, AnalyticsPresentation.Instance.timesOpenedTutorial);
     }
 
     [Fact]
