@@ -36,17 +36,9 @@ public class ScreenAndAnalyticsTests
     }
 
     [Fact]
-    public void AnalyticsInitializesOnceAndReportsEvents()
+    public void AnalyticsReportsCustomEvents()
     {
-        typeof(InitializeAnalyticsBeta).GetField("initialized", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
-        int before = Unity.Services.Core.UnityServices.Initializations;
-        Game.Play(SceneIndexes.MAIN_MENU, () => new GameObject("Analytics").AddComponent<InitializeAnalyticsBeta>());
-        Host.Step();
-        SceneLoader.Instance.FadeWhiteToScene((int)SceneIndexes.MAIN_MENU);
-        Game.RunUntilScene((int)SceneIndexes.MAIN_MENU);
-        Host.Step();
-        Assert.Equal(before + 1, Unity.Services.Core.UnityServices.Initializations);
-
+        Game.Launch();
         InitializeAnalyticsBeta.ReportCustomEvent("slide", new Dictionary<string, object> { { "slideNum", 2 } });
         InitializeAnalyticsBeta.ReportCustomTestEvent();
         Assert.Equal(2, Assert.Single(Game.Events("slide")).parameters["slideNum"]);

@@ -42,6 +42,8 @@ public static class LauncherScene
 
         var lang = new GameObject("LangResolver", typeof(LangResolver));
 
+        var analytics = new GameObject("Analytics", typeof(MyAnalytics.InitializeAnalyticsBeta));
+
         var audio = new GameObject("AudioManager").AddComponent<AudioManager>();
         var sounds = new List<Sound>();
         foreach (string name in SoundNames)
