@@ -53,7 +53,7 @@ public class QuackerTests
         scene.ClickButton(PostButton.ActionButtonType.LIKE);
         Assert.Equal(1, scene.stats.strikes.value);
         Assert.True(scene.strikeMarks[0].activeSelf);
-        Assert.Equal("¡Cuidado! Era una noticia falsa.", scene.notification.text);
+        Assert.Equal("¡Ojo! Antes de reaccionar, comprueba si la noticia es falsa.", scene.notification.text);
         scene.DragUp(4f);
 
         Assert.True(scene.manager.gameEnded);
