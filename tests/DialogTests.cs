@@ -164,17 +164,25 @@ public class DialogTests
     [Fact]
     public void TheCustomTransitionFadesInBlack()
     {
-        Game.Play(SceneIndexes.A1D3_ABUELA, () => BuildDialogScene(true));
-        Host.Run(3f);
-        for (int i = 0; i < 4; i++) { Click(); Host.Run(1f); }
-        Host.Run(2f);
-        Click();
-        Host.Run(1f);
-        Assert.True(sequencer.continueButton.gameObject.activeSelf);
-        Click();
-        Host.Run(1f);
-        Assert.True(FadeScreen.Instance.transform.GetChild(1).GetComponent<Image>().color.a > 0.4f);
-        Assert.Equal(0f, FadeScreen.Instance.transform.GetChild(0).GetComponent<Image>().color.a);
-        Game.RunUntilScene((int)SceneIndexes.ESCENA_2);
+        int arrivals = 0;
+        Game.Launch(new Dictionary<SceneIndexes, System.Action> { { SceneIndexes.A1D3_ABUELA, () => BuildDialogScene(true) }, { SceneIndexes.ESCENA_2, () => arrivals++ } }, SceneIndexes.A1D3_ABUELA);
+        for (int visit = 1; visit <= 2; visit++)    // a second visit loads the next scene once too
+        {
+            Host.Run(3f);
+            for (int i = 0; i < 4; i++) { Click(); Host.Run(1f); }
+            Host.Run(2f);
+            Click();
+            Host.Run(1f);
+            Assert.True(sequencer.continueButton.gameObject.activeSelf);
+            Click();
+            Host.Run(1f);
+            Assert.True(FadeScreen.Instance.transform.GetChild(1).GetComponent<Image>().color.a > 0.4f);
+            Assert.Equal(0f, FadeScreen.Instance.transform.GetChild(0).GetComponent<Image>().color.a);
+            Game.RunUntilScene((int)SceneIndexes.ESCENA_2);
+            Host.Run(2f);
+            Assert.Equal(visit, arrivals);
+            Host.LoadScene((int)SceneIndexes.A1D3_ABUELA);
+            Host.Step();
+        }
     }
 }
