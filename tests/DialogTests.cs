@@ -162,6 +162,17 @@ public class DialogTests
     }
 
     [Fact]
+    public void AConnectedBalloonShowsItsConnectionWhenTheNextLineComesBeforeItHasRisen()
+    {
+        Game.Play(SceneIndexes.A1D4_BAR, () => BuildDialogScene(false));
+        Host.Run(3f);
+        Balloon first = Assert.Single(Balloons(left));
+        Click();
+        Click();
+        Assert.True(first.transform.GetChild(1).GetChild(1).gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TheCustomTransitionFadesInBlack()
     {
         int arrivals = 0;

@@ -186,6 +186,10 @@ namespace Dialog
         public void FastForwardTransition()
         {
             StopAllCoroutines();
+            if (followingBalloon != null && trans.localPosition.y < yGoalPosition)
+            {
+                trans.GetChild(1).GetChild(1).gameObject.SetActive(true);
+            }
             trans.localPosition = new Vector3(trans.localPosition.x, yGoalPosition, trans.localPosition.z);
             Image img = GetComponent<Image>();
             img.color = new Color(img.color.r, img.color.g, img.color.b, 1f);
