@@ -117,6 +117,22 @@ public class QuackerTests
     }
 
     [Fact]
+    public void AStatIconSwellsAlongItsCurveWhileItAbsorbsPointsAndEndsAtItsSize()
+    {
+        QuackerScene scene = Start(new List<PostData> { QuackerScene.Post("post", 2, 1, false) });
+        var icon = scene.followers.gameObject.AddComponent<StatAbsorbingAnimation>();
+        Host.Set(icon, "curve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0)));
+        Host.Set(icon, "sizeToAdd", 0.5f);
+        Host.Set(icon, "animationTime", 1f);
+        Host.Step();
+        Host.Call(icon, "StartAbsorbAnimation");
+        Host.Run(0.5f);
+        Assert.InRange(icon.transform.localScale.x, 1.45f, 1.5f);
+        Host.Run(0.6f);
+        Assert.Equal(Vector3.one, icon.transform.localScale);
+    }
+
+    [Fact]
     public void APostCannotBeClickedOrDraggedWhileTheConditionsAreOpen()
     {
         QuackerScene scene = Start(new List<PostData> { QuackerScene.Post("post", 2, 1, false), QuackerScene.Post("post2", 2, 1, false) });

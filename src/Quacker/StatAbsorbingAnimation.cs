@@ -55,7 +55,7 @@ namespace Quacker
             while (t < animationTimev2)
             {
                 t += Time.deltaTime;
-                float size = startSize + (sizeToAdd * curve.Evaluate(Time.time));
+                float size = startSize + (sizeToAdd * curve.Evaluate(t / animationTimev2));
                 transform.localScale = new Vector3(size, size, size);
                 yield return null;
             }
