@@ -129,6 +129,7 @@ namespace BikeGame
 
         public void BlockSpacebarKey()
         {
+            if(spacebarTransform == null) return;
             spacebarBlocked = true;
             spacebarKey.transform.GetChild(0).gameObject.SetActive(true);
             Color newColor = spacebarKey.transform.GetComponent<Image>().color;
