@@ -88,8 +88,8 @@ namespace Dialog
 
             if (line[0] == "change")
             {
-                StartCoroutine(SwapSpeakingCharacters(line[1], line[2], true));
                 ClearDialog();
+                StartCoroutine(SwapSpeakingCharacters(line[1], line[2], true));
             }
             else
             {
