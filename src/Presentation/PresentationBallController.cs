@@ -158,6 +158,7 @@ namespace Presentation
         {
             gameObject.SetActive(true);
             fall = false;
+            currentFallSpeed = -fallSpeedDefault;
             transform.position = new Vector3(0, startPositionY, 0);
             transform.localPosition = new Vector3(0, transform.localPosition.y, 0);
             rotationSpeed = 0;
