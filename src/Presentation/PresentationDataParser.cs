@@ -45,7 +45,10 @@ namespace Presentation
 
                     lineIndex++;
                     if (lineIndex >= lines.Count)
+                    {
                         Debug.LogWarning("Answers data has not been filled yet, but there are no more lines in the file.");
+                        break;
+                    }
                     data = FileParser.SplitString(lines[lineIndex], ';');
                     for (int dataIndex = 0; dataIndex < data.Count; dataIndex++)
                     {
@@ -60,7 +63,10 @@ namespace Presentation
 
                     lineIndex++;
                     if (lineIndex >= lines.Count)
+                    {
                         Debug.LogWarning("Answers data has not been filled yet, but there are no more lines in the file.");
+                        break;
+                    }
                     data = FileParser.SplitString(lines[lineIndex], ';');
                     for (int dataIndex = 0; dataIndex < data.Count; dataIndex++)
                     {
