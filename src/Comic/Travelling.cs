@@ -35,6 +35,7 @@ namespace Comic
                 time += Time.deltaTime;
                 yield return null;
             }
+            comic.localPosition = transform.localPosition;
         }
     }
 }
