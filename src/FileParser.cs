@@ -15,7 +15,10 @@ public static class FileParser
     public static List<string> ReadFileLines(string fileName) {
         // Recibe el nombre de un archivo en RESOURCES
         TextAsset dataFile = Resources.Load<TextAsset>(fileName);
-        if (dataFile == null) Debug.Log("file [" + fileName + "] not found.");
+        if (dataFile == null) {
+            Debug.Log("file [" + fileName + "] not found.");
+            return new List<string>();
+        }
 
         // Lectura del archivos
         string fileWithAllLines = dataFile.text;
