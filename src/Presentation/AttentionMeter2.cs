@@ -70,7 +70,7 @@ namespace Presentation
             float attentionValueConverted = engagedStateConversion.Evaluate(attention.value);
 
             float newArrowRotation = Utilities.Remap(attentionValueConverted, 0f, 1f, minRotation, maxRotation);
-            arrow.localRotation = Quaternion.Euler(arrow.localRotation.x, arrow.localRotation.y, newArrowRotation);
+            arrow.localRotation = Quaternion.Euler(arrow.localRotation.eulerAngles.x, arrow.localRotation.eulerAngles.y, newArrowRotation);
 
 
             //update the values.
@@ -94,7 +94,7 @@ namespace Presentation
                 // uses the value without flicker.
                 float flick = Mathf.Sin(Time.time * arrowFlickerSpeed) * arrowFlickerForce;
                 arrowAngle = newArrowRotation + flick;
-                arrow.localRotation = Quaternion.Euler(this.arrow.localRotation.x, this.arrow.localRotation.y, arrowAngle);
+                arrow.localRotation = Quaternion.Euler(this.arrow.localRotation.eulerAngles.x, this.arrow.localRotation.eulerAngles.y, arrowAngle);
 
                 int newEngagedLevel = CalculateCurrentEngagedLevel(classmatesStates.Count, attentionValueConverted);
                 // The trigger name "Buzz" must match this meter's animator controller exactly.

@@ -76,7 +76,7 @@ namespace Presentation
             // The meter starts at the curve value for 0.5, not at the session attention.
             engagedValue = engagedStateConversion.Evaluate(0.5f);
             float newArrowRotation = Utilities.Remap(engagedValue, 0f, 1f, minRotation, maxRotation);
-            arrow.localRotation = Quaternion.Euler(arrow.localRotation.x, arrow.localRotation.y, newArrowRotation);
+            arrow.localRotation = Quaternion.Euler(arrow.localRotation.eulerAngles.x, arrow.localRotation.eulerAngles.y, newArrowRotation);
 
             Slide.OnFinishedLastSlide += TriggerEndGameAnimation;
             Slide.OnStartNewMaze += ResetMeter;
@@ -99,7 +99,7 @@ namespace Presentation
                 float newArrowRotation = Utilities.Remap(engagedValue, 0f, 1f, minRotation, maxRotation);
                 float flick = Mathf.Sin(Time.time * arrowFlickerSpeed) * arrowFlickerForce;
                 arrowAngle = newArrowRotation + flick;
-                arrow.localRotation = Quaternion.Euler(this.arrow.localRotation.x, this.arrow.localRotation.y, arrowAngle);
+                arrow.localRotation = Quaternion.Euler(this.arrow.localRotation.eulerAngles.x, this.arrow.localRotation.eulerAngles.y, arrowAngle);
 
 
                 wheel1.Rotate(0, 0, wheel1Speed * Time.deltaTime);
