@@ -68,8 +68,8 @@ public class test : MonoBehaviour
 
     private IEnumerator FadeIntoThinkingMusic()
     {
-        var thinkingMusicVolumeAtAnimationStart = thinkingMusicSource.volume;
-        var talkingMusicVolueAtAnimationStart = talkingMusicSource.volume;
+        var thinkingMusicVolumeAtAnimationStart = thinkingMusicSource != null ? thinkingMusicSource.volume : 0f;
+        var talkingMusicVolueAtAnimationStart = talkingMusicSource != null ? talkingMusicSource.volume : 0f;
 
         for (float t = 0; t < crossfadeDuration; t += Time.deltaTime)
         {
@@ -84,8 +84,8 @@ public class test : MonoBehaviour
 
     private IEnumerator FadeIntoTalkingMusic()
     {
-        var thinkingMusicVolumeAtAnimationStart = thinkingMusicSource.volume;
-        var talkingMusicVolueAtAnimationStart = talkingMusicSource.volume;
+        var thinkingMusicVolumeAtAnimationStart = thinkingMusicSource != null ? thinkingMusicSource.volume : 0f;
+        var talkingMusicVolueAtAnimationStart = talkingMusicSource != null ? talkingMusicSource.volume : 0f;
 
         for (float t = 0; t < crossfadeDuration; t += Time.deltaTime)
         {

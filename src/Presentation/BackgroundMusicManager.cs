@@ -91,8 +91,8 @@ namespace Presentation
         {
             // The start volumes are captured so a fade that interrupts another continues from the
             // current levels without a jump.
-            float thinkingMusicVolumeAtAnimationStart = thinkingMusicSource.volume;
-            float talkingMusicVolueAtAnimationStart = talkingMusicSource.volume;
+            float thinkingMusicVolumeAtAnimationStart = thinkingMusicSource != null ? thinkingMusicSource.volume : 0f;
+            float talkingMusicVolueAtAnimationStart = talkingMusicSource != null ? talkingMusicSource.volume : 0f;
 
             for (float t = 0f; t < crossfadeDuration; t += Time.deltaTime)
             {
@@ -114,8 +114,8 @@ namespace Presentation
 
         private IEnumerator FadeIntoTalkingMusic()
         {
-            float thinkingMusicVolumeAtAnimationStart = thinkingMusicSource.volume;
-            float talkingMusicVolueAtAnimationStart = talkingMusicSource.volume;
+            float thinkingMusicVolumeAtAnimationStart = thinkingMusicSource != null ? thinkingMusicSource.volume : 0f;
+            float talkingMusicVolueAtAnimationStart = talkingMusicSource != null ? talkingMusicSource.volume : 0f;
 
             for (float t = 0f; t < crossfadeDuration; t += Time.deltaTime)
             {
