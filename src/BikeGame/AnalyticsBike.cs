@@ -48,10 +48,12 @@ namespace BikeGame
                 { "version_juego", Application.version },
             };
 
-            MinigameTutorialButton.minigameTutorialOpened.AddListener(() =>
-            {
-                timesOpenedTutorial++;
-            });
+            MinigameTutorialButton.minigameTutorialOpened.AddListener(CountTutorialOpening);
+        }
+
+        private void CountTutorialOpening()
+        {
+            timesOpenedTutorial++;
         }
 
         //SEND EVENT
@@ -73,6 +75,7 @@ namespace BikeGame
         void OnDestroy()
         {
             Instance = null;
+            MinigameTutorialButton.minigameTutorialOpened.RemoveListener(CountTutorialOpening);
         }
 
     }

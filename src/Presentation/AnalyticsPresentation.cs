@@ -92,7 +92,12 @@ namespace Presentation
                 { "slideBulb" , "" }
             };
 
-            MinigameTutorialButton.minigameTutorialOpened.AddListener(() => { timesOpenedTutorial++; });
+            MinigameTutorialButton.minigameTutorialOpened.AddListener(CountTutorialOpening);
+        }
+
+        private void CountTutorialOpening()
+        {
+            timesOpenedTutorial++;
         }
 
         /// <summary>
@@ -128,6 +133,7 @@ namespace Presentation
         private void OnDestroy()
         {
             Instance = null;
+            MinigameTutorialButton.minigameTutorialOpened.RemoveListener(CountTutorialOpening);
         }
     }
 }
