@@ -30,11 +30,14 @@ namespace BikeGame
                 { "PlayerID",  AppManager.Instance.deviceID },
             };
 
-            Phone.OnPhotoTaken += delegate {
-                caught = true;
-            };
+            Phone.OnPhotoTaken += SetCaught;
 
             EndGamePanel.OnOpenEndGamePanel += SendBike2Event;
+        }
+
+        private void SetCaught()
+        {
+            caught = true;
         }
 
         public void SendBike2Event()
@@ -49,6 +52,7 @@ namespace BikeGame
         void OnDestroy()
         {
             Instance = null;
+            Phone.OnPhotoTaken -= SetCaught;
             EndGamePanel.OnOpenEndGamePanel -= SendBike2Event;
         }
     }

@@ -12,15 +12,26 @@ namespace BikeGame
             musicSource = AudioManager.Instance.PlaySound(musicName);
             musicSource.loop = true;
 
-            EndGamePanel.OnOpenEndGamePanel += delegate {
-                AudioManager.Instance.StopSound(musicName);
-            };
-            AppManager.Instance.OnRestartScene += delegate {
-                AudioManager.Instance.StopSound(musicName);
-            };
-            AppManager.Instance.OnBackToMenu += delegate {
-                AudioManager.Instance.StopSound(musicName, 0.2f);
-            };
+            EndGamePanel.OnOpenEndGamePanel += StopMusic;
+            AppManager.Instance.OnRestartScene += StopMusic;
+            AppManager.Instance.OnBackToMenu += FadeOutMusic;
+        }
+
+        private void StopMusic()
+        {
+            AudioManager.Instance.StopSound(musicName);
+        }
+
+        private void FadeOutMusic()
+        {
+            AudioManager.Instance.StopSound(musicName, 0.2f);
+        }
+
+        private void OnDestroy()
+        {
+            EndGamePanel.OnOpenEndGamePanel -= StopMusic;
+            AppManager.Instance.OnRestartScene -= StopMusic;
+            AppManager.Instance.OnBackToMenu -= FadeOutMusic;
         }
     }
 }
