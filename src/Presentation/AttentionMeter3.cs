@@ -83,10 +83,14 @@ namespace Presentation
 
             // These stop the motor loops when a restart or a return to menu cuts the meter
             // sequence short before it stops them itself.
-            AppManager.Instance.OnRestartScene += () => AudioManager.Instance.StopSound("fxmotor", 0f);
-            AppManager.Instance.OnRestartScene += () => AudioManager.Instance.StopSound("fxrodamotor", 0f);
-            AppManager.Instance.OnBackToMenu += () => AudioManager.Instance.StopSound("fxmotor", 0f);
-            AppManager.Instance.OnBackToMenu += () => AudioManager.Instance.StopSound("fxrodamotor", 0f);
+            AppManager.Instance.OnRestartScene += StopMotorSounds;
+            AppManager.Instance.OnBackToMenu += StopMotorSounds;
+        }
+
+        private void StopMotorSounds()
+        {
+            AudioManager.Instance.StopSound("fxmotor", 0f);
+            AudioManager.Instance.StopSound("fxrodamotor", 0f);
         }
 
         private void Update()
@@ -204,13 +208,15 @@ namespace Presentation
         }
 
         /// <summary>
-        /// The Slide events are static, so the handlers are removed here; otherwise a destroyed
-        /// meter would still be called.
+        /// The Slide events are static and AppManager outlives the scene, so the handlers are
+        /// removed here; otherwise a destroyed meter would still be called.
         /// </summary>
         private void OnDestroy()
         {
             Slide.OnFinishedLastSlide -= TriggerEndGameAnimation;
             Slide.OnStartNewMaze -= ResetMeter;
+            AppManager.Instance.OnRestartScene -= StopMotorSounds;
+            AppManager.Instance.OnBackToMenu -= StopMotorSounds;
         }
 
         #endregion

@@ -37,12 +37,28 @@ namespace Presentation
             thinkingMusicSource.loop = true;
             talkingMusicSource.loop = true;
             
-            EndGamePanel.OnOpenEndGamePanel += () => AudioManager.Instance.StopSound("mpresentacio1", 0f);
-            EndGamePanel.OnOpenEndGamePanel += () => AudioManager.Instance.StopSound("mpresentacio2", 0f);
-            AppManager.Instance.OnRestartScene += () => AudioManager.Instance.StopSound("mpresentacio1", 0f);
-            AppManager.Instance.OnRestartScene += () => AudioManager.Instance.StopSound("mpresentacio2", 0f);
-            AppManager.Instance.OnBackToMenu += () => AudioManager.Instance.StopSound("mpresentacio1", 0.2f);
-            AppManager.Instance.OnBackToMenu += () => AudioManager.Instance.StopSound("mpresentacio2", 0.2f);
+            EndGamePanel.OnOpenEndGamePanel += StopMusic;
+            AppManager.Instance.OnRestartScene += StopMusic;
+            AppManager.Instance.OnBackToMenu += FadeOutMusic;
+        }
+
+        private void StopMusic()
+        {
+            AudioManager.Instance.StopSound("mpresentacio1", 0f);
+            AudioManager.Instance.StopSound("mpresentacio2", 0f);
+        }
+
+        private void FadeOutMusic()
+        {
+            AudioManager.Instance.StopSound("mpresentacio1", 0.2f);
+            AudioManager.Instance.StopSound("mpresentacio2", 0.2f);
+        }
+
+        private void OnDestroy()
+        {
+            EndGamePanel.OnOpenEndGamePanel -= StopMusic;
+            AppManager.Instance.OnRestartScene -= StopMusic;
+            AppManager.Instance.OnBackToMenu -= FadeOutMusic;
         }
 
         public void SwapBackgroundMusic()
