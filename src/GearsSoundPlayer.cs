@@ -8,11 +8,16 @@ public class GearsSoundPlayer : MonoBehaviour
 
     void Start()
     {
-        AppManager.Instance.OnRestartScene += () => {
-            AudioManager.Instance.StopSound("fxrodacap", 0f);
-        };
-        AppManager.Instance.OnBackToMenu += () => {
-            AudioManager.Instance.StopSound("fxrodacap", 0f);
-        };
+        AppManager.Instance.OnRestartScene += StopGearsSound;
+        AppManager.Instance.OnBackToMenu += StopGearsSound;
+    }
+
+    void StopGearsSound() {
+        AudioManager.Instance.StopSound("fxrodacap", 0f);
+    }
+
+    void OnDestroy() {
+        AppManager.Instance.OnRestartScene -= StopGearsSound;
+        AppManager.Instance.OnBackToMenu -= StopGearsSound;
     }
 }

@@ -14,15 +14,24 @@ namespace Comic
         {
             StartCoroutine(StartBackgroundMusic());
 
-            AppManager.Instance.OnRestartScene += () =>
-            {
-                AudioManager.Instance.StopSound(soundName, 0f);
-            };
+            AppManager.Instance.OnRestartScene += StopMusic;
+            AppManager.Instance.OnBackToMenu += FadeOutMusic;
+        }
 
-            AppManager.Instance.OnBackToMenu += () =>
-            {
-                AudioManager.Instance.StopSound(soundName, 0.2f);
-            };
+        void StopMusic()
+        {
+            AudioManager.Instance.StopSound(soundName, 0f);
+        }
+
+        void FadeOutMusic()
+        {
+            AudioManager.Instance.StopSound(soundName, 0.2f);
+        }
+
+        void OnDestroy()
+        {
+            AppManager.Instance.OnRestartScene -= StopMusic;
+            AppManager.Instance.OnBackToMenu -= FadeOutMusic;
         }
 
         IEnumerator StartBackgroundMusic()
