@@ -17,8 +17,11 @@ public class LoadingScreenTipManager : MonoBehaviour
 
     private void Start() 
     {
-        if (!tipIndexesCreated) GenerateAndRandomizeTipIndexes();
-        NextTip();
+        if (!tipIndexesCreated)
+        {
+            GenerateAndRandomizeTipIndexes();
+            NextTip();
+        }
     }
 
     private void GenerateAndRandomizeTipIndexes()
