@@ -41,6 +41,6 @@ public class EndGamePanel : MonoBehaviour
 
     public void BackToMenu() {
         if (AppManager.Instance.OnBackToMenu != null) AppManager.Instance.OnBackToMenu();
-        SceneLoader.Instance.FadeWhiteToScene(1, -1f); // 1 mainmenu
+        SceneLoader.Instance.FadeWhiteToScene((int)SceneIndexes.MAIN_MENU, -1f);
     }
 }

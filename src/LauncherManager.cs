@@ -18,9 +18,9 @@ public class LauncherManager : MonoBehaviour
         if (sceneToLoad == SceneIndexes.FORM) {
             // Check is the form has been answered, and send to first scene
             if (SaveState.HasFormBeenAnswered()) {
-                SceneLoader.Instance.FadeWhiteToScene(1, -1f); // 1 mainmenu
+                SceneLoader.Instance.FadeWhiteToScene((int)SceneIndexes.MAIN_MENU, -1f);
             } else {
-                SceneLoader.Instance.FadeWhiteToScene(19, -1f); // 19 Formulario
+                SceneLoader.Instance.FadeWhiteToScene((int)SceneIndexes.FORM, -1f);
             }
         } else {
             SceneLoader.Instance.FadeWhiteToScene((int)sceneToLoad, -1f); // Forzado a otra ocacion. El formulario se abre desde la intro y se debe abrir a si mismo    

@@ -76,7 +76,7 @@ public class MainMenuManager : MonoBehaviour
     {
         if (state == State.Transitioning) return;
 
-        SceneLoader.Instance.FadeWhiteToScene(21, -1f);
+        SceneLoader.Instance.FadeWhiteToScene((int)SceneIndexes.COMING_SOON, -1f);
     }
 
     public void OnBackToMainSubmenuClicked() {

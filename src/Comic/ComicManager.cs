@@ -75,7 +75,7 @@ namespace Comic
 
                 if (returnToMenuOnFinish)
                 {
-                    SceneLoader.Instance.FadeWhiteToScene(1);
+                    SceneLoader.Instance.FadeWhiteToScene((int)SceneIndexes.MAIN_MENU);
                 }
                 else
                 {

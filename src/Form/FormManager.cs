@@ -37,7 +37,7 @@ namespace Form
             AnalyticsForm.Instance.SendFormData();
             // Ocultar el formulario completamente
             SaveState.SaveFormAnswered();
-            SceneLoader.Instance.FadeWhiteToScene(1, -1f);
+            SceneLoader.Instance.FadeWhiteToScene((int)SceneIndexes.MAIN_MENU, -1f);
         }
     }
 }
