@@ -35,46 +35,46 @@ namespace Form
             formParam = new Dictionary<string, object>()
             {
                 {
-                    "Disp_consola",(bool)false
+                    "Disp_consola",false
                 },
                 {
-                    "Disp_movil", (bool)false
+                    "Disp_movil", false
                 },
                 {
-                    "Disp_ordenador", (bool)false
+                    "Disp_ordenador", false
                 },
                 {
-                    "Edad",(int)-1
+                    "Edad",-1
                 },
                 {
-                    "Genero",(string)""
+                    "Genero",""
                 },
                 {
-                    "gustanVideojuegos",(int)-1
+                    "gustanVideojuegos",-1
                 },
                 {
-                    "HorasSemanales",(int)-1
+                    "HorasSemanales",-1
                 },
                 {
-                    "Informado",(string)""
+                    "Informado",""
                 },
                 {
-                    "PlayerID", (string)""
+                    "PlayerID", ""
                 },
                 {
-                    "TiposJuegos1",(string)""
+                    "TiposJuegos1",""
                 },
                 {
-                    "TiposJuegos2",(string)""
+                    "TiposJuegos2",""
                 },
                 {
-                    "TiposJuegos3",(string)""
+                    "TiposJuegos3",""
                 },
                 {
-                    "TitulosJuegos",(string)""
+                    "TitulosJuegos",""
                 },
                 {
-                    "version_juego",(string)Application.version
+                    "version_juego",Application.version
                 }
             };
         }

@@ -230,7 +230,7 @@ namespace Presentation
         {
             float randomFloat = Random.Range(0, 100);
 
-            return System.Convert.ToBoolean( randomFloat < accuracyPercentage );
+            return randomFloat < accuracyPercentage;
         }
 
         struct ObstacleData

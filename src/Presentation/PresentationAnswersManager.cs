@@ -103,7 +103,7 @@ namespace Presentation
             // Deactivate unused buttons
             ActivateOnlyThisNumberOfAnswerButtons(answers.Count);
 
-            List<PresentationDataParser.AnswerData> shuffledAnswers = Utilities.Shuffle<PresentationDataParser.AnswerData>(answers);
+            List<PresentationDataParser.AnswerData> shuffledAnswers = Utilities.Shuffle(answers);
 
             for (int i = 0; i < shuffledAnswers.Count; i++)
             {

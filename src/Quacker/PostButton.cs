@@ -169,7 +169,7 @@ namespace Quacker
             {
                 // The particles are spawned unparented at the button's world position, so they
                 // outlive the post.
-                Instantiate<GameObject>(particlesClickPrefab).transform.position = transform.position;
+                Instantiate(particlesClickPrefab).transform.position = transform.position;
             }
         }
     }
