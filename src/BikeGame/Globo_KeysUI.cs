@@ -106,15 +106,14 @@ namespace BikeGame
 
         public void SetSpacebarSprite(bool spacebarPressed)
         {
-            Transform transform = spacebarTransform;
             if (spacebarPressed == true)
             {
-                transform.GetComponent<Image>().sprite = redSpacebar;
+                spacebarTransform.GetComponent<Image>().sprite = redSpacebar;
                 spacebarTransform.localPosition = spacebarKey.defaultPosition - new Vector2(0, keyVerticalChange);
             }
             else
             {
-                transform.GetComponent<Image>().sprite = defaultSpacebar;
+                spacebarTransform.GetComponent<Image>().sprite = defaultSpacebar;
                 spacebarTransform.localPosition = spacebarKey.defaultPosition;
             }
         }

@@ -98,8 +98,6 @@ namespace Presentation
             if (AppManager.Instance.state == AppManager.AppState.Gameplay) //Rotate meter and wheels while in Gameplay
             {
                 // Update the arrow rotation
-                float attentionValueConverted = engagedStateConversion.Evaluate(debugAttention);
-
                 float newArrowRotation = Utilities.Remap(engagedValue, 0f, 1f, minRotation, maxRotation);
                 float flick = Mathf.Sin(Time.time * arrowFlickerSpeed) * arrowFlickerForce;
                 arrowAngle = newArrowRotation + flick;

@@ -22,12 +22,10 @@ namespace Presentation
         {
             List<SlideData> slides = new List<SlideData>();
 
-            List<string> lines = new List<string>();
-            lines = FileParser.SplitString(file.text, '\n');
+            List<string> lines = FileParser.SplitString(file.text, '\n');
             for (int lineIndex = 0; lineIndex < lines.Count; lineIndex++)
             {
-                List<string> data = new List<string>();
-                data = FileParser.SplitString(lines[lineIndex], ';');
+                List<string> data = FileParser.SplitString(lines[lineIndex], ';');
 
                 if (data[0] == slideKeyword)
                 {

@@ -167,8 +167,7 @@ namespace Quacker
             // A centre-pivoted child moved down by half its height puts its top edge at the
             // background origin.
             initPos.y = -postHeight / 2;
-            UnityEngine.Transform backgroundChildOne = background.GetChild(0);
-            backgroundChildOne.localPosition = initPos;
+            background.GetChild(0).localPosition = initPos;
             background.GetChild(1).localPosition = initPos;
         }
 

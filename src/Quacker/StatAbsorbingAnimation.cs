@@ -50,12 +50,11 @@ namespace Quacker
         private IEnumerator StartAnimate(float _animationTime)
         {
             animating = true;
-            var animationTimev2 = _animationTime;
             float t = 0f;
-            while (t < animationTimev2)
+            while (t < _animationTime)
             {
                 t += Time.deltaTime;
-                float size = startSize + (sizeToAdd * curve.Evaluate(t / animationTimev2));
+                float size = startSize + (sizeToAdd * curve.Evaluate(t / _animationTime));
                 transform.localScale = new Vector3(size, size, size);
                 yield return null;
             }
