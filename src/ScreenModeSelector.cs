@@ -47,8 +47,8 @@ public class ScreenModeSelector : MonoBehaviour
 
     private void UpdateSelectionText()
     {
-        string n = LangResolver.Instance.RetrieveTextValue(selectionKeys[selectionID]);
-        selectionText.text = (n != "") ? n : selectionKeys[selectionID];
+        string localizedText = LangResolver.Instance.RetrieveTextValue(selectionKeys[selectionID]);
+        selectionText.text = (localizedText != "") ? localizedText : selectionKeys[selectionID];
     }
 
     public void ApplyScreenSettings()

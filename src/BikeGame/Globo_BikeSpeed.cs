@@ -32,9 +32,9 @@ namespace BikeGame
                     currentSpeed = Mathf.Clamp01(currentSpeed - Time.deltaTime * speedDescreaseMultiplier);
 
                     //Mover la posición del ciclista 
-                    Vector3 cachedTransform = transform.position;
-                    cachedTransform.x = Mathf.SmoothDamp(cachedTransform.x, 1 - (currentSpeed * 4.5f), ref xDampingVelocity, smoothingTime);
-                    transform.position = cachedTransform;
+                    Vector3 cachedPosition = transform.position;
+                    cachedPosition.x = Mathf.SmoothDamp(cachedPosition.x, 1 - (currentSpeed * 4.5f), ref xDampingVelocity, smoothingTime);
+                    transform.position = cachedPosition;
 
                     //Update progress bar and can trigger the end condition
                     gameplayManager.currentDistance += currentSpeed * Time.deltaTime;

@@ -146,9 +146,9 @@ namespace Presentation
 
             while (t < animationDuration)
             {
-                var i = Utilities.Remap(t, 0, animationDuration, 0, 1);
+                var normalizedTime = Utilities.Remap(t, 0, animationDuration, 0, 1);
 
-                var newYPosition = Utilities.Remap(animationCurve.Evaluate(i), 0, 1, startYPosition, finalYPosition);
+                var newYPosition = Utilities.Remap(animationCurve.Evaluate(normalizedTime), 0, 1, startYPosition, finalYPosition);
 
                 transform.position = new Vector3(transform.position.x, newYPosition, transform.position.z);
 

@@ -70,8 +70,8 @@ namespace Presentation
             float startWidth = HoleWidth;
             while (t < animationDuration)
             {
-                float animCatT = Utilities.Remap(t, 0, animationDuration, 0, 1);
-                float value = Utilities.Remap(holeAnimCurve.Evaluate(animCatT), 0, 1, startWidth, goalWidth);
+                float normalizedTime = Utilities.Remap(t, 0, animationDuration, 0, 1);
+                float value = Utilities.Remap(holeAnimCurve.Evaluate(normalizedTime), 0, 1, startWidth, goalWidth);
                 HoleWidth = value;
 
                 yield return null;
@@ -210,7 +210,7 @@ namespace Presentation
             rightGraphic.sizeDelta = new Vector2(rightWidth, rightGraphic.sizeDelta.y);
         }
 
-        public void AdjustObstaclesPositionToMatchWazeWidth()
+        public void AdjustObstaclesPositionToMatchMazeWidth()
         {
             if (maze == null)
             {

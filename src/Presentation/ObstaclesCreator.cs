@@ -68,7 +68,7 @@ namespace Presentation
             floor.SetMazeReference(maze);
             floor.HoleWidth = holeWidth;
             floor.HoleOffset = holeOffset;
-            floor.AdjustObstaclesPositionToMatchWazeWidth();
+            floor.AdjustObstaclesPositionToMatchMazeWidth();
             floor.AdjustObstaclesSizeToMatchHoleProperties();
 
             maze.floors.Add(floor);

@@ -15,10 +15,10 @@ namespace Presentation
 
         private void Awake()
         {
-            slides = UnparsePresentationDataFile(dataFile);
+            slides = ParsePresentationDataFile(dataFile);
         }
 
-        private List<SlideData> UnparsePresentationDataFile(TextAsset file)
+        private List<SlideData> ParsePresentationDataFile(TextAsset file)
         {
             List<SlideData> slides = new List<SlideData>();
 

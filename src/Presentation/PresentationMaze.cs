@@ -53,7 +53,7 @@ namespace Presentation
 
                 foreach (ObstacleFloor floor in floors)
                 {
-                    floor.AdjustObstaclesPositionToMatchWazeWidth();
+                    floor.AdjustObstaclesPositionToMatchMazeWidth();
                     floor.AdjustObstaclesSizeToMatchHoleProperties();
                 }
 

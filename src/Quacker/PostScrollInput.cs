@@ -177,12 +177,12 @@ namespace Quacker
         {
             // Returns −1, 0 or 1 for the pointer's vertical movement since lastMousePos was last
             // stored.
-            float norm = Input.mousePosition.y - lastMousePos.y;
-            if (norm == 0)
+            float verticalDelta = Input.mousePosition.y - lastMousePos.y;
+            if (verticalDelta == 0)
             {
                 return 0;
             }
-            return (int)Mathf.Sign(norm);
+            return (int)Mathf.Sign(verticalDelta);
         }
 
         /// <summary>
